@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
 
 using PPL_Lib;
 
@@ -68,7 +68,7 @@ namespace OCalcProReporting
                 PPLPole vPole = pPole;
                 if (vPole != null && this.cPPLMain.CurrentPoleLoadInfo != null)
                 {
-                    if (this.cPPLMain.HasStruts(vPole) == true)
+                    if (this.HasStruts(vPole) == true)
                     {
                         // get loaded file name
                         string vLoadedFileName = "Not Saved";
