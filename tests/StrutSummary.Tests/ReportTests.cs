@@ -97,6 +97,7 @@ namespace StrutSummary.Tests
         [Fact]
         public void MetricUnitsConvertHeadingsAndValues()
         {
+            PPLGridModel.Attribute.UNITS_CONVENTION vConvention = PPLGridModel.Attribute.UnitsConvention;
             PPLGridModel.Attribute.UnitsConvention = PPLGridModel.Attribute.UNITS_CONVENTION.METRIC;
             try
             {
@@ -106,7 +107,7 @@ namespace StrutSummary.Tests
             }
             finally
             {
-                PPLGridModel.Attribute.UnitsConvention = default(PPLGridModel.Attribute.UNITS_CONVENTION);
+                PPLGridModel.Attribute.UnitsConvention = vConvention;
             }
         }
 
