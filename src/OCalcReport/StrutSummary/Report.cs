@@ -65,10 +65,9 @@ namespace OCalcProReporting
         {
             try
             {
-                PPLPole vPole = pPole;
-                if (vPole != null && this.cPPLMain.CurrentPoleLoadInfo != null)
+                if (pPole != null && this.cPPLMain.CurrentPoleLoadInfo != null)
                 {
-                    if (this.HasStruts(vPole) == true)
+                    if (this.HasStruts(pPole) == true)
                     {
                         // get loaded file name
                         string vLoadedFileName = "Not Saved";
@@ -82,7 +81,7 @@ namespace OCalcProReporting
                         }
 
                         StrutSummary.StrutSummary vStrutSummary = new StrutSummary.StrutSummary(
-                            vPole, this.cPPLMain.CurrentPoleLoadInfo.cLAC, vLoadedFileName, this.cPPLMain);
+                            pPole, this.cPPLMain.CurrentPoleLoadInfo.cLAC, vLoadedFileName, this.cPPLMain);
                         vStrutSummary.BuildReport(this.cDocument);
                     }
                 }
