@@ -47,9 +47,9 @@ namespace OCalcProReporting
                 }
             }
 
-            foreach (PPLElement pElem1 in pElem.Children)
+            foreach (PPLElement vChild in pElem.Children)
             {
-                if (HasStruts(pElem1) == true) return true;
+                if (HasStruts(vChild) == true) return true;
             }
             return false;
         }

@@ -76,16 +76,16 @@ namespace StrutSummary
                         {
                             if (g.TypeString == "Sidewalk")
                             {
-                                PPLGuyBrace pGB = g as PPLGuyBrace;
+                                PPLGuyBrace vGuyBrace = g as PPLGuyBrace;
 
-                                PPLGuyBrace.GuyBraceReportingSummary vNewGBRS = pl.GetGuyBraceReportingSummary(pGB);
+                                PPLGuyBrace.GuyBraceReportingSummary vNewGBRS = pl.GetGuyBraceReportingSummary(vGuyBrace);
                                 double d = vNewGBRS.GetTotalAppliedStrutLoadLbs(pl);
 
                                 // see if we've already included this one
                                 bool vFoundGBRS = false;
                                 foreach (PPLGuyBrace.GuyBraceReportingSummary vGBRS in gbrs)
                                 {
-                                    if (vGBRS.MergedWithGuy(pGB))
+                                    if (vGBRS.MergedWithGuy(vGuyBrace))
                                     {
                                         vFoundGBRS = true;
                                         break;
